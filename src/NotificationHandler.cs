@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class NotificationHandler : MonoBehaviour {
+
+	void Start () {
+	}
+	
+	
+	void Update () {
+	
+	}
+}
