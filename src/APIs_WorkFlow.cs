@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using LitJson;
-using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class APIs_WorkFlow : MonoBehaviour {

@@ -43,6 +43,8 @@ public class GameManager : MonoBehaviour {
 	public GameObject LastActivePanel;
 
 	void Start() { 
+		HighestPriorityPanel.SetActive(false);//will activate by function
+		HUD.SetActive(false);//will be activate by function)
 		if (API.InternetAccess () && DS.Load()) {
 			#region ReloadTimer
 			UpdatedFromAPI = false;
@@ -109,8 +111,6 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 		else if(!UpdatedFromAPI) { BackEndtimer.text = "Please Wait! Connecting to Server!"; }//timer request for update is not sent
-		HighestPriorityPanel.SetActive(false);//will activate by function
-		HUD.SetActive(false);//will be activate by function)
 	}
 
 	public void FixedUpdateReturn()

@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test gets a fresh device (settings, data folder, network) and the example's scene, with its log.</summary>
+public abstract class GameTest : IDisposable
+{
+	readonly StringWriter log = new StringWriter();
+	protected Scene scene;
+
+	protected GameTest()
+	{
+		PlayerPrefs.DeleteAll();
+		APIs_WorkFlow.winValues.Clear();
+		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Console.SetOut(log);
+		scene = new Scene();
+	}
+
+	protected GameManager GM => scene.Get<GameManager>();
+	protected APIs_WorkFlow API => scene.Get<APIs_WorkFlow>();
+
+	/// <summary>Runs the commands, one a line as the example reads them, and returns what they logged.</summary>
+	protected string Do(params string[] commands) => Log(() => { foreach (string command in commands) scene.Do(command); });
+
+	protected string Log(Action act)
+	{
+		int start = log.GetStringBuilder().Length;
+		act();
+		return log.ToString().Substring(start);
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+		Directory.Delete(Application.persistentDataPath, true);
+	}
+}
