@@ -30,7 +30,7 @@ public class BallStrategy : MonoBehaviour {
 			MM++;
 			S.PlayBallImpact();
 			S.Play_PenaltyStopped();
-			GM.LosePenalty();
+			GM.WinPenalty(MM);
 		}else if(!collision.gameObject.name.Contains ("Earth") && !collision.gameObject.name.Contains ("Blocker")){// If the ball impacts on net is a MISS
 			Often++;
 			MM = 0;

@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
 	{
 		PlayerPrefs.DeleteAll();
 		APIs_WorkFlow.winValues.Clear();
+		Supersonic.Agent.rewardedVideoAvailable = true;
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Console.SetOut(log);
