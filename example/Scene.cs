@@ -16,7 +16,7 @@ public class Scene
 	readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 	public readonly GameObject ball, net;
 
-	public Scene()
+	public Scene(string baseAPI)
 	{
 		PlayerLoop.Clear();
 		GameObject manager = new GameObject("GameManager");
@@ -102,6 +102,7 @@ public class Scene
 		GM.NumberLogo = Panel("NumberLogo", null);
 		GM.OfferButton = Button("OfferButton", null);
 		GM.API = API;
+		API.Base_API = baseAPI;
 		GM.Icon = new Texture2D { name = "Icon" };
 		API.tick = new Texture2D { name = "tick" };
 		API.cross = new Texture2D { name = "cross" };

@@ -28,7 +28,7 @@ public class APIs_WorkFlow : MonoBehaviour {
 	public UILabel[] OtherPlayersName,OtherPlayersNumb,OtherPlayersAmount;
 	public GameObject NewVersion;
 
-	string Base_API = "HTTPS://api.xapoworld.com/faas/v1";
+	public string Base_API = "HTTPS://api.xapoworld.com/faas/v1";
 	string GameID = "&game_id=YOUR_GAME_ID";
 	string GameSecret = "YOUR_GAME_SECRET";
 	string User = "user=",DeviceID = "&device_id=",TimeStamp = "&timestamp=",Signature = "&signature=";

@@ -10,6 +10,7 @@ public abstract class GameTest : IDisposable
 {
 	readonly StringWriter log = new StringWriter();
 	protected Scene scene;
+	protected RewardsServer server = new RewardsServer();
 
 	protected GameTest()
 	{
@@ -19,11 +20,20 @@ public abstract class GameTest : IDisposable
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Console.SetOut(log);
-		scene = new Scene();
+		scene = new Scene(server.BaseAPI);
 	}
 
 	protected GameManager GM => scene.Get<GameManager>();
 	protected APIs_WorkFlow API => scene.Get<APIs_WorkFlow>();
+
+	/// <summary>Play, with every kick going to the corner the keeper dives to.</summary>
+	protected void StartGame()
+	{
+		Do("wait 0.1", "GameManager.StartGame");
+		scene.Get<GoalieStrategy>().HowOfternPlayerWins = 1;
+	}
+
+	protected string Save() => Do("GoalieStrategy.UpperLeft", "wait 0.3");
 
 	/// <summary>Runs the commands, one a line as the example reads them, and returns what they logged.</summary>
 	protected string Do(params string[] commands) => Log(() => { foreach (string command in commands) scene.Do(command); });
@@ -37,6 +47,7 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
+		server.Dispose();
 		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
 		Directory.Delete(Application.persistentDataPath, true);
 	}

@@ -8,12 +8,8 @@ public class GameplayTests : GameTest
 {
 	public GameplayTests()
 	{
-		Do("wait 0.1", "GameManager.StartGame");
-		scene.Get<GoalieStrategy>().HowOfternPlayerWins = 1;
+		StartGame();
 	}
-
-	/// <summary>The kick goes to the corner the keeper dives to, and the host plays the save.</summary>
-	string Save() => Do("GoalieStrategy.UpperLeft", "wait 0.3");
 
 	string Goal() => Do("GoalieStrategy.UpperLeft") + Log(() => scene.ball.SendMessage("OnCollisionEnter", new Collision(scene.net)));
 
@@ -78,5 +74,30 @@ public class GameplayTests : GameTest
 		string log = Save() + Do("GameManager.DoubleRetry") + Save() + Do("GameManager.DoubleRetry") + Save();
 		Assert.Equal(3, Regex.Matches(log, "interstitial").Count);
 		Assert.False(GM.VidObj.activeSelf);
+	}
+
+	[Fact]
+	public void SharingOpensFromTheHudOrTheRanksAndGoesBack()
+	{
+		Do("GameManager.ShareWithFriends");
+		Assert.True(GM.SharePanel.activeSelf);
+		Assert.False(GM.HUD.activeInHierarchy);
+		Assert.Contains("Facebook app request", Do("GameManager.AppRequest"));
+		Assert.Matches("Twitter post: .* with Icon", Do("GameManager.PostScreehShot", "wait 0.1"));
+		Do("GameManager.CloseShareWithFriends");
+		Assert.False(GM.SharePanel.activeSelf);
+		Assert.True(GM.HUD.activeInHierarchy);
+
+		Do("GameManager.OpenRanks", "GameManager.ShareWithFriends_FromRanks");
+		Assert.False(GM.WorldRankingPanel.activeSelf);
+		Do("GameManager.CloseShareWithFriends");
+		Assert.True(GM.WorldRankingPanel.activeSelf);
+		Assert.False(GM.HUD.activeInHierarchy);
+	}
+
+	[Fact]
+	public void TheLinksOpenTheLatestVersionAndTheBitsShop()
+	{
+		Assert.Equal(2, Regex.Matches(Do("GameManager.OpenLatestVersionOFGame", "GameManager.BuyWithBits"), "Application opens https://").Count);
 	}
 }

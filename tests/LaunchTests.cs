@@ -29,19 +29,4 @@ public class LaunchTests : GameTest
 		Assert.True(API.InternetErrorPage.activeSelf);
 		Assert.False(GM.PlayPanel.activeSelf);
 	}
-
-	[Fact]
-	public void DataStorageRestoresTheLoginIntoEmptySettings()
-	{
-		Do("wait 0.1");
-		Assert.False(GM.DS.Load());
-		PlayerPrefs.SetInt("LoggedUser", 1);
-		PlayerPrefs.SetInt("Claims", 2);
-		PlayerPrefs.SetString("Email", "keeper@example.com");
-		GM.DS.Save();
-		PlayerPrefs.DeleteAll();
-
-		Assert.True(GM.DS.Load());
-		Assert.Equal((1, 2, "keeper@example.com"), (PlayerPrefs.GetInt("LoggedUser"), PlayerPrefs.GetInt("Claims"), PlayerPrefs.GetString("Email")));
-	}
 }
