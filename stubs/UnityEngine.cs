@@ -75,7 +75,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started;
+		internal bool started;
 
 		public void Invoke(string methodName, float time) { PlayerLoop.invokes.Add((this, methodName, Time.time + time)); }
 		public void CancelInvoke(string methodName) { PlayerLoop.invokes.RemoveAll(i => i.Item1 == this && i.Item2 == methodName); }
@@ -111,11 +111,8 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 
 			List<MonoBehaviour> fresh = behaviours.Where(b => !b.started && Live(b)).ToList();
-			foreach (MonoBehaviour b in fresh.Where(b => !b.awoken))
-			{
-				b.awoken = true;
+			foreach (MonoBehaviour b in fresh)
 				Call(b, "Awake");
-			}
 			foreach (MonoBehaviour b in fresh)
 			{
 				b.started = true;
