@@ -149,9 +149,9 @@ public class APIs_WorkFlow : MonoBehaviour {
 		string Sig = ComputeHash("user" + CurrentUserID + "device_id" + devID + "timestamp" + Timestamp + GameSecret);
 		string url = string.Empty;
 		if (refCode == string.Empty) {
-			url = Base_API + "/CheckUser?" + User + CurrentUserID + DeviceID + devID + GameID + TimeStamp + Timestamp + Signature + Sig;
+			url = Base_API + "/CheckUser?" + User + Uri.EscapeDataString (CurrentUserID) + DeviceID + devID + GameID + TimeStamp + Timestamp + Signature + Sig;
 		} else {
-			url = Base_API + "/CheckUser?" + User + CurrentUserID + DeviceID + devID + "&ref=" + refCode + GameID + TimeStamp + Timestamp + Signature + Sig;
+			url = Base_API + "/CheckUser?" + User + Uri.EscapeDataString (CurrentUserID) + DeviceID + devID + "&ref=" + refCode + GameID + TimeStamp + Timestamp + Signature + Sig;
 		}
 		if (FromLogin) {
 			InternetErrorPage.SetActive (true);
@@ -261,7 +261,7 @@ public class APIs_WorkFlow : MonoBehaviour {
 	private IEnumerator Ranking(){
 		long Timestamp = (long)(System.DateTime.Now.ToUniversalTime ().Ticks-new System.DateTime(1970, 1, 1).Ticks)/TimeSpan.TicksPerSecond;
 		string Sig = ComputeHash ("user" + CurrentUserID + "timestamp" + Timestamp + GameSecret);
-		string url = Base_API + "/Ranking?user=" + CurrentUserID + GameID + TimeStamp + Timestamp + Signature + Sig;
+		string url = Base_API + "/Ranking?user=" + Uri.EscapeDataString (CurrentUserID) + GameID + TimeStamp + Timestamp + Signature + Sig;
 		InternetErrorPage.SetActive (true);
 		ErrorMsg.text = "Connecting to Server!";
 		WWW www = new WWW (url);
@@ -550,8 +550,8 @@ public class APIs_WorkFlow : MonoBehaviour {
 			GM.OpenRanks ();
 			break;
 		case "Version":
-			Double serverVal = Double.Parse (json["version"].ToString());
-			Double localVal = Double.Parse (GAME_VERSION);
+			Double serverVal = Double.Parse (json["version"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			Double localVal = Double.Parse (GAME_VERSION, System.Globalization.CultureInfo.InvariantCulture);
 			if(localVal >= serverVal){
 				NeedVersion = false;
 				return true;

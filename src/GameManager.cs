@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour {
 		{
 			AdStart = false;
 			float curTime = System.DateTime.UtcNow.Hour *3600 + System.DateTime.UtcNow.Minute*60 + System.DateTime.UtcNow.Second;
-			int curDay = System.DateTime.Now.Day;
+			int curDay = System.DateTime.UtcNow.Day;
 			
 			PlayerPrefs.SetFloat ("lastTime", curTime);
 			PlayerPrefs.SetInt ("lastDay", curDay);

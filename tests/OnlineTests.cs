@@ -85,15 +85,15 @@ public class OnlineTests : GameTest
 		Assert.Contains("Unknown user", API.MessagemailID.text);
 
 		Do("GameManager.ClaimOK");
-		Login("striker@example.com");
+		Login("striker+1@example.com");
 		Save();
 		Claim();
-		Login();
+		Login("keeper+1@example.com");
 		Do("GameManager.ClaimOK", "APIs_WorkFlow.RunAPI_Ranking", "wait 0.5");
 		Assert.True(GM.WorldRankingPanel.activeSelf);
 		Assert.Equal(("0", "0", "2"), (API.earnedToday.text, API.earnedAllTime.text, API.PlayerPosition.text));
-		Assert.Equal(("1", "striker@example.com", "15"), (API.OtherPlayersNumb[0].text, API.OtherPlayersName[0].text, API.OtherPlayersAmount[0].text));
-		Assert.Equal(Mail, API.OtherPlayersName[1].text);
+		Assert.Equal(("1", "striker+1@example.com", "15"), (API.OtherPlayersNumb[0].text, API.OtherPlayersName[0].text, API.OtherPlayersAmount[0].text));
+		Assert.Equal("keeper+1@example.com", API.OtherPlayersName[1].text);
 
 		Do("GameManager.CloseRanks");
 		Assert.False(GM.WorldRankingPanel.activeSelf);
