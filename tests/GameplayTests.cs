@@ -60,7 +60,7 @@ public class GameplayTests : GameTest
 		Assert.True(GM.ClaimBtn.activeSelf);
 
 		Do("GameManager.AdStart true");
-		Assert.Equal(DateTime.Now.Day, PlayerPrefs.GetInt("lastDay"));
+		Assert.Equal(DateTime.UtcNow.Day, PlayerPrefs.GetInt("lastDay"));
 		Assert.InRange(PlayerPrefs.GetFloat("lastTime", -1), 0, 86400);
 		Assert.Equal(0, PlayerPrefs.GetFloat("lastInGameTimer", -1));
 		Assert.True(File.Exists(Application.persistentDataPath + "/ClaimsData.dat"));
