@@ -354,12 +354,12 @@ public class APIs_WorkFlow : MonoBehaviour {
 	public static int getWinValue(){
 		lastWinAmount = 15;
 		System.Random rnd = new System.Random ();
-		double sortedVal = rnd.NextDouble ();
+		double drawnVal = rnd.NextDouble ();
 		double aggregator = 0;
 		foreach (ArrayList tuple in winValues) {
 			aggregator += (ObscuredDouble)tuple[0];
 			
-			if(aggregator > sortedVal){
+			if(aggregator > drawnVal){
 				lastWinAmount = (ObscuredInt)tuple[1];
 				break;
 			}
@@ -387,8 +387,8 @@ public class APIs_WorkFlow : MonoBehaviour {
 			ErrorMsg.text = "Invalid Details"; 
 			return false;
 		}
-		int atCount = 0;
-		int pointCount = 0;
+		int atIndex = 0;
+		int pointIndex = 0;
 		
 		for (int i = 0; i < mail.Length; i++) {
 			
@@ -396,15 +396,15 @@ public class APIs_WorkFlow : MonoBehaviour {
 				ErrorMsg.text = "Invalid Details"; 
 				return false;
 			} else if (mail [i] == '@') {
-				atCount = i; 
+				atIndex = i; 
 				
-			} else if (mail [i] == '.' && atCount > 0) {
-				pointCount = i;
+			} else if (mail [i] == '.' && atIndex > 0) {
+				pointIndex = i;
 				
 			}
 		}
 		
-		if (atCount < 1 || (pointCount < atCount + 2 || pointCount + 2 >= mail.Length)) {
+		if (atIndex < 1 || (pointIndex < atIndex + 2 || pointIndex + 2 >= mail.Length)) {
 			ErrorMsg.text = "Invalid Details"; 
 			return false;
 		}
@@ -427,9 +427,9 @@ public class APIs_WorkFlow : MonoBehaviour {
 
 	public string ComputeHash (string s)
 	{
-		MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
+		MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
 		byte[] bs = System.Text.Encoding.UTF8.GetBytes(s);
-		bs = x.ComputeHash(bs);
+		bs = md5.ComputeHash(bs);
 		System.Text.StringBuilder myString = new System.Text.StringBuilder();
 		foreach (byte b in bs)
 		{

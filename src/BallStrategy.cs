@@ -4,7 +4,7 @@ using UnityEngine;
 public class BallStrategy : MonoBehaviour {
 	// Use this for initialization
 	public AudioClip impactBallAudioClip, audienceGoal,audienceMiss;
-	int MM;
+	int Streak;
 	bool Active = true;
 	public GameObject Blocker;
 	public Sounds S;
@@ -27,13 +27,13 @@ public class BallStrategy : MonoBehaviour {
 			Often =0;
 			Blocker.SetActive (true);
 			Active = false;
-			MM++;
+			Streak++;
 			S.PlayBallImpact();
 			S.Play_PenaltyStopped();
-			GM.WinPenalty(MM);
+			GM.WinPenalty(Streak);
 		}else if(!collision.gameObject.name.Contains ("Earth") && !collision.gameObject.name.Contains ("Blocker")){// If the ball impacts on net is a MISS
 			Often++;
-			MM = 0;
+			Streak = 0;
 			S.Play_Lose ();
 			Active = false;
 			GM.LosePenalty();

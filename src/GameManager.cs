@@ -199,8 +199,8 @@ public class GameManager : MonoBehaviour {
 
 	#region functionCalls
 	public void StartGame(){
-        foreach (UIButton abc in AllButtons) {
-            abc.gameObject.SetActive (true);
+        foreach (UIButton button in AllButtons) {
+            button.gameObject.SetActive (true);
         }
         ResetHud();
         HUD.SetActive(true);
@@ -209,32 +209,32 @@ public class GameManager : MonoBehaviour {
     }
 	
 	public void Kicked() {
-		foreach (UIButton abc in AllButtons) {
-			abc.enabled = false;
-			abc.tweenTarget.GetComponent<UITexture>().enabled = false;
+		foreach (UIButton button in AllButtons) {
+			button.enabled = false;
+			button.tweenTarget.GetComponent<UITexture>().enabled = false;
 		}
 	}
 	
 	public void ResetHud() {
 		if (PlayerPrefs.GetInt ("Claims", 0) < 3 || VideoTime == false) {
-			foreach (UIButton abc in AllButtons) {
-				abc.enabled = true;
-				abc.tweenTarget.GetComponent<UITexture>().enabled = true;
-				abc.gameObject.SetActive(true);
+			foreach (UIButton button in AllButtons) {
+				button.enabled = true;
+				button.tweenTarget.GetComponent<UITexture>().enabled = true;
+				button.gameObject.SetActive(true);
 			}
 		}
 	}
 	#endregion	
 	
 	#region goalScoreFunctions
-	public void WinPenalty(int MM){
+	public void WinPenalty(int streak){
 		Losed = false;
 		int incSc = 1;
-		if(MM>1)
+		if(streak>1)
 		{
-			incSc = incSc * MM;
+			incSc = incSc * streak;
 			Invoke("DisableMultiplyer",0.5f);
-			multiplyer.text = "x "+MM;
+			multiplyer.text = "x "+streak;
 		}
 		score += incSc;
 		Score.text = string.Empty+score;
@@ -358,9 +358,9 @@ public class GameManager : MonoBehaviour {
 	#endregion
 
 	#region panelCalls
-	void CheckClaims(int C)
+	void CheckClaims(int claims)
 	{
-		if(C==3)
+		if(claims==3)
 		{
 			
 			HUD.SetActive(false);
@@ -403,11 +403,11 @@ public class GameManager : MonoBehaviour {
 			if(PlayerPrefs.GetInt ("LoggedUser")!=0)
 				NumberLogo.SetActive(true);
 			PlayerPrefs.SetInt("NotifSent",0);
-			for(int i = 0; i<C; i++)
+			for(int i = 0; i<claims; i++)
 			{
 				ClaimTexts[i].color = Color.white;
 			}
-			for(int i = C; i<3; i++)
+			for(int i = claims; i<3; i++)
 			{
 				ClaimTexts[i].color = Color.grey;
 			}

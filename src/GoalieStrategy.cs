@@ -103,8 +103,8 @@ public class GoalieStrategy : MonoBehaviour {
 	void Reset()
 	{
 		MyCollider.center = new Vector3(0.03f, 0, 0);
-		foreach (GameObject IDV in Circles)
-			IDV.SetActive(false);
+		foreach (GameObject circle in Circles)
+			circle.SetActive(false);
 		RK.resetBallPhysics();
 	}
 }
