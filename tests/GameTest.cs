@@ -14,6 +14,8 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
+		// The game loop sleeps on a pool thread; enough threads keep the HTTP stand-ins from waiting on the pool to grow.
+		System.Threading.ThreadPool.SetMinThreads(8, 8);
 		PlayerPrefs.DeleteAll();
 		APIs_WorkFlow.winValues.Clear();
 		Supersonic.Agent.rewardedVideoAvailable = true;
