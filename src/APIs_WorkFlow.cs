@@ -145,7 +145,7 @@ public class APIs_WorkFlow : MonoBehaviour {
 	private IEnumerator Checkuser(){
 
 		string devID = GetDeviceID();
-		long Timestamp = (long)(System.DateTime.Now.ToUniversalTime ().Ticks-new System.DateTime(1970, 1, 1).Ticks)/TimeSpan.TicksPerSecond;
+		long Timestamp = (System.DateTime.Now.ToUniversalTime ().Ticks-new System.DateTime(1970, 1, 1).Ticks)/TimeSpan.TicksPerSecond;
 		string Sig = ComputeHash("user" + CurrentUserID + "device_id" + devID + "timestamp" + Timestamp + GameSecret);
 		string url = string.Empty;
 		if (refCode == string.Empty) {
@@ -223,12 +223,12 @@ public class APIs_WorkFlow : MonoBehaviour {
 		string url = Base_API + "/Payment";
 		WWWForm form = new WWWForm();
 		form.AddField ("user", CurrentUserID);
-		form.AddField ("amount", (int)lastWinAmount);
+		form.AddField ("amount", lastWinAmount);
 		form.AddField ("device_id", devID);
 		form.AddField ("unique_id", UniqueID);
 		form.AddField ("game_id", "YOUR_GAME_ID");
 		form.AddField ("signature", sig);
-		form.AddField ("version", "1");
+		form.AddField ("version", GAME_VERSION);
 		var header = new Dictionary<string,string>();
 		header.Add ("Content-Type", "application/x-www-form-urlencoded");
 
@@ -259,7 +259,7 @@ public class APIs_WorkFlow : MonoBehaviour {
 	}
 
 	private IEnumerator Ranking(){
-		long Timestamp = (long)(System.DateTime.Now.ToUniversalTime ().Ticks-new System.DateTime(1970, 1, 1).Ticks)/TimeSpan.TicksPerSecond;
+		long Timestamp = (System.DateTime.Now.ToUniversalTime ().Ticks-new System.DateTime(1970, 1, 1).Ticks)/TimeSpan.TicksPerSecond;
 		string Sig = ComputeHash ("user" + CurrentUserID + "timestamp" + Timestamp + GameSecret);
 		string url = Base_API + "/Ranking?user=" + Uri.EscapeDataString (CurrentUserID) + GameID + TimeStamp + Timestamp + Signature + Sig;
 		InternetErrorPage.SetActive (true);
@@ -287,7 +287,7 @@ public class APIs_WorkFlow : MonoBehaviour {
 	}
 
 	private IEnumerator Version(){
-		long Timestamp = (long)(System.DateTime.Now.ToUniversalTime ().Ticks-new System.DateTime(1970, 1, 1).Ticks)/TimeSpan.TicksPerSecond;
+		long Timestamp = (System.DateTime.Now.ToUniversalTime ().Ticks-new System.DateTime(1970, 1, 1).Ticks)/TimeSpan.TicksPerSecond;
 		string Sig = ComputeHash ("timestamp" + Timestamp + GameSecret);
 		string url = Base_API + "/Version?game_id=YOUR_GAME_ID" + TimeStamp + Timestamp + Signature + Sig;
 		InternetErrorPage.SetActive (true);
@@ -324,7 +324,7 @@ public class APIs_WorkFlow : MonoBehaviour {
 
 	IEnumerator RandomValues ()
 	{
-		long Timestamp = (long)(System.DateTime.Now.ToUniversalTime ().Ticks-new System.DateTime(1970, 1, 1).Ticks)/TimeSpan.TicksPerSecond;
+		long Timestamp = (System.DateTime.Now.ToUniversalTime ().Ticks-new System.DateTime(1970, 1, 1).Ticks)/TimeSpan.TicksPerSecond;
 		string Sig = ComputeHash ("timestamp" + Timestamp + GameSecret);
 		string url = Base_API + "/RandomValueSpec?game_id=YOUR_GAME_ID" + TimeStamp + Timestamp + Signature + Sig;
 		
@@ -364,18 +364,18 @@ public class APIs_WorkFlow : MonoBehaviour {
 				break;
 			}
 		}
-		return (int)lastWinAmount;
+		return lastWinAmount;
 	}
 
 	public void CheckID()
 	{
 		if (IsValidCheckPersonID (label.text) && InternetAccess ()) {
-			Check.mainTexture = tick as Texture;
+			Check.mainTexture = tick;
 			OKBtn.enabled = true;
 			OKBtn.tweenTarget.GetComponent<UITexture> ().color = Color.white;
 
 		} else {
-			Check.mainTexture = cross as Texture;
+			Check.mainTexture = cross;
 			OKBtn.enabled = false;
 			OKBtn.tweenTarget.GetComponent<UITexture> ().color = Color.grey;
 		}

@@ -20,7 +20,7 @@ public class DataStorage : MonoBehaviour {
 		Claims C = new Claims();
 		Timer T = new Timer();
 
-		C.CurrentClaims = PlayerPrefs.GetInt("Claims",0);;
+		C.CurrentClaims = PlayerPrefs.GetInt("Claims",0);
 		C.Email = PlayerPrefs.GetString("Email");
 		C.UserLogged = PlayerPrefs.GetInt("LoggedUser");
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class GameManager : MonoBehaviour {
 	
@@ -118,8 +117,7 @@ public class GameManager : MonoBehaviour {
 		ReturnToUpdate = false;
 
 		if(PlayerPrefs.GetString("TimeRemaining")!="0"){
-			float CachedTime = float.Parse(PlayerPrefs.GetString("TimeRemaining"));
-			TotalComeBackTime = CachedTime;
+			TotalComeBackTime = float.Parse(PlayerPrefs.GetString("TimeRemaining"));
 		}
 		else if(PlayerPrefs.GetString("TimeRemaining")=="0")		
 			{
@@ -244,7 +242,7 @@ public class GameManager : MonoBehaviour {
 		LastActivePanel = WinPanel; //for share panel detection
 		Kicked();
 		if (PlayerPrefs.GetInt ("DoubleORNothing", 0) == 1) {
-			APIs_WorkFlow.lastWinAmount = (ObscuredInt)(((int)APIs_WorkFlow.lastWinAmount)*2);
+			APIs_WorkFlow.lastWinAmount = APIs_WorkFlow.lastWinAmount*2;
 			WinLabel.text = "You Win "+ APIs_WorkFlow.lastWinAmount + " Bits";
 			ClaimAgainBtn.SetActive(false);
 			DoubleORNothingPanel.SetActive(false);
@@ -378,8 +376,7 @@ public class GameManager : MonoBehaviour {
 				LastActivePanel = ComeBackPanel;
 			}
 			if (UpdatedFromAPI){
-				float CachedTime = float.Parse(PlayerPrefs.GetString("TimeRemaining"));
-				TotalComeBackTime = CachedTime;
+				TotalComeBackTime = float.Parse(PlayerPrefs.GetString("TimeRemaining"));
 			}
 			if(PlayerPrefs.GetInt("NotifSent",0) == 0)
 			{

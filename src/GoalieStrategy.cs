@@ -30,7 +30,7 @@ public class GoalieStrategy : MonoBehaviour {
 	public void UpperLeft() {
 		Circles[0].SetActive(true);
 		Invoke("GoToUpperLeft",0.16f);
-        if (Rand.Next((int)HowOfternPlayerWins) == 0) {
+        if (Rand.Next(HowOfternPlayerWins) == 0) {
 			RK.KickNow("UL");
 		}
 		else
@@ -47,7 +47,7 @@ public class GoalieStrategy : MonoBehaviour {
 	public void LowerLeft() {
 		Circles[1].SetActive(true);
 		GetComponent<Animation>().CrossFade("keeperDiveL");
-        if (Rand.Next((int)HowOfternPlayerWins) == 0)
+        if (Rand.Next(HowOfternPlayerWins) == 0)
         {
 			RK.KickNow("LL");
 		}
@@ -65,7 +65,7 @@ public class GoalieStrategy : MonoBehaviour {
 	public void UpperRight() {
 		Circles[2].SetActive(true);
 		Invoke("GoToUpperRight",0.16f);
-        if (Rand.Next((int)HowOfternPlayerWins) == 0)
+        if (Rand.Next(HowOfternPlayerWins) == 0)
         {
 			RK.KickNow("UR");
 		}
@@ -83,7 +83,7 @@ public class GoalieStrategy : MonoBehaviour {
 	public void LowerRight() {
 		Circles[3].SetActive(true);
 		GetComponent<Animation>().CrossFade("keeperDiveR");
-        if (Rand.Next((int)HowOfternPlayerWins) == 0)
+        if (Rand.Next(HowOfternPlayerWins) == 0)
         {
 			RK.KickNow("LR");
 		}

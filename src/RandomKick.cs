@@ -69,7 +69,7 @@ public class RandomKick : MonoBehaviour {
 	}
 	
 	void Throw (){
-		footballMain.GetComponent<Rigidbody>().AddForce(HorizontalDirection,lowestKickForce+verticalKickForce/2 ,-250);;
+		footballMain.GetComponent<Rigidbody>().AddForce(HorizontalDirection,lowestKickForce+verticalKickForce/2 ,-250);
 	}
 
 	public void resetBallPhysics() {
